@@ -1,5 +1,6 @@
 // Stand-in for the Small Basic library (Microsoft.SmallBasic.Library and its Internal part),
 // which no package registry here serves. It holds only what src/_SmallBasicProgram.cs calls.
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Threading;
@@ -63,7 +64,7 @@ namespace Microsoft.SmallBasic.Library
 
 		public static implicit operator bool(Primitive value)
 		{
-			return string.Equals(value.text, "True", System.StringComparison.OrdinalIgnoreCase);
+			return string.Equals(value.text, "True", StringComparison.OrdinalIgnoreCase);
 		}
 
 		public static Primitive operator +(Primitive left, Primitive right)
@@ -113,7 +114,7 @@ namespace Microsoft.SmallBasic.Library
 		{
 			bool numbers = decimal.TryParse(left.text, NumberStyles.Float, CultureInfo.InvariantCulture, out _)
 				&& decimal.TryParse(right.text, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
-			return Truth(numbers ? left.Number == right.Number : string.Equals(left.text, right.text, System.StringComparison.OrdinalIgnoreCase));
+			return Truth(numbers ? left.Number == right.Number : string.Equals(left.text, right.text, StringComparison.OrdinalIgnoreCase));
 		}
 
 		public static Primitive operator !=(Primitive left, Primitive right)
