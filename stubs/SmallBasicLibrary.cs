@@ -112,9 +112,12 @@ namespace Microsoft.SmallBasic.Library
 		/// </summary>
 		public static Primitive operator ==(Primitive left, Primitive right)
 		{
-			bool numbers = decimal.TryParse(left.text, NumberStyles.Float, CultureInfo.InvariantCulture, out _)
-				&& decimal.TryParse(right.text, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
-			return Truth(numbers ? left.Number == right.Number : string.Equals(left.text, right.text, StringComparison.OrdinalIgnoreCase));
+			if (decimal.TryParse(left.text, NumberStyles.Float, CultureInfo.InvariantCulture, out decimal leftNumber)
+				&& decimal.TryParse(right.text, NumberStyles.Float, CultureInfo.InvariantCulture, out decimal rightNumber))
+			{
+				return Truth(leftNumber == rightNumber);
+			}
+			return Truth(string.Equals(left.text, right.text, StringComparison.OrdinalIgnoreCase));
 		}
 
 		public static Primitive operator !=(Primitive left, Primitive right)
