@@ -190,9 +190,9 @@ internal sealed class _SmallBasicProgram
 		}
 		LCD.Clear();
 		// The three picks are shown on rows 10, 20 and 30 of the display.
-		LCD.Text(1, 10d, 10d, 1, c1);
-		LCD.Text(1, 10d, 20d, 1, c2);
-		LCD.Text(1, 10d, 30d, 1, c3);
+		LCD.Text(1, 10, 10, 1, c1);
+		LCD.Text(1, 10, 20, 1, c2);
+		LCD.Text(1, 10, 30, 1, c3);
 		while (!(Sensor.ReadPercent(1) <= black))
 		{
 			line();
