@@ -340,8 +340,8 @@ internal sealed class _SmallBasicProgram
 		// of the delivery point.
 		Motor.Move("bc", -40, 100, "true");
 		around();
-		// Return routes mirror the outbound ones and always begin with a follow, because around()
-		// has already reversed the heading.
+		// Return routes pass as many junctions as the route out and always begin with a follow,
+		// because around() has already reversed the heading.
 		if (c1 == 0)
 		{
 			while (!(Sensor.ReadPercent(1) <= black))
